@@ -18,11 +18,13 @@ namespace Evtebex.SIM1.Face.Editor
             FaceSdkSettingsWindow.Open();
         }
 
+        [MenuItem("EVTEBEX/SI-M1 Face SDK/Create Settings Asset", priority = 11)]
         public static void CreateSettingsAsset()
         {
             FaceSdkSettingsWindow.Open();
         }
 
+        [MenuItem("EVTEBEX/SI-M1 Face SDK/Create or Update Manager", priority = 12)]
         public static void CreateManagerGameObject()
         {
             // The true argument includes inactive objects, so a disabled manager still counts
@@ -67,6 +69,7 @@ namespace Evtebex.SIM1.Face.Editor
             Selection.activeGameObject = managerObject;
         }
 
+        [MenuItem("EVTEBEX/SI-M1 Face SDK/Diagnostics", priority = 13)]
         public static void OpenDiagnostics()
         {
             FaceSdkDiagnosticsWindow.Open();
