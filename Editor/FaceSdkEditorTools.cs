@@ -309,9 +309,11 @@ namespace Evtebex.SIM1.Face.Editor
             // The path field is reset to the default on every load, dropping any unsaved path
             // typed into the window.
             m_assetPath = FaceSdkEditorTools.DefaultSettingsPath;
-            m_settings = FaceSdkEditorTools.FindDefaultSettingsAsset();
-            // When no asset exists at the default path, one is created there at once so the window
-            // always edits a saved asset.
+            // Found as Create/Update Manager finds it, so an asset saved to another path is loaded
+            // again instead of a fresh default being made and pushed into every manager.
+            m_settings = FaceSdkEditorTools.FindDefaultSettingsAsset() ?? FaceSdkEditorTools.FindAnySettingsAsset();
+            // When no settings asset exists anywhere, one is created at the default path at once so
+            // the window always edits a saved asset.
             if (m_settings == null)
             {
                 m_settings = ScriptableObject.CreateInstance<FaceSdkSettings>();

@@ -53,19 +53,26 @@ namespace Evtebex.SIM1.Face.Tests.Editor
             Assert.AreEqual("COM7", manager.Config.PortName);
         }
 
+        // Opening the window again must load the moved asset, not make a fresh default.
         [Test]
-        public void Save_ToAnotherAssetsPath_MovesTheAsset()
+        public void Save_ToAnotherAssetsPath_MovesTheAsset_AndReopeningKeepsIt()
         {
+            FaceModuleManager manager = (FaceModuleManager)UnityHost.Add("FaceModuleManager");
             Step(() => UnityHost.RunMenu(Menu + "Settings"));
             FaceSdkSettings settings = AssetDatabase.LoadAssetAtPath<FaceSdkSettings>(DefaultPath);
             Step(() =>
             {
                 UnityHost.Type("Assets/Other/Face.asset");
+                UnityHost.Set("m_portName", "COM7");
                 UnityHost.Click("Save");
             });
 
             Assert.IsNull(AssetDatabase.LoadAssetAtPath<FaceSdkSettings>(DefaultPath));
             Assert.AreSame(settings, AssetDatabase.LoadAssetAtPath<FaceSdkSettings>("Assets/Other/Face.asset"));
+            Step(() => UnityHost.RunMenu(Menu + "Settings"));
+            Assert.IsNull(AssetDatabase.LoadAssetAtPath<FaceSdkSettings>(DefaultPath));
+            Assert.AreSame(settings, manager.Settings);
+            Assert.AreEqual("COM7", manager.Config.PortName);
         }
 
         [TestCase("Packages/Face.asset")]
